@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Button that spawns a copy of peepRef for placement. PeepPlacer hides it once that copy lands on
+/// a node.
+/// </summary>
+public class PeepPlaceButton : MonoBehaviour
+{
+    public Peep peepRef;
+    public Image buttonImage;
+    public Text label;
+    
+
+    private void Awake()
+    {
+        if(peepRef)
+        {
+            if(peepRef.icon)
+            {
+                buttonImage.sprite = peepRef.icon;
+
+            }
+
+            if(label)
+            {
+                label.text = string.Empty;
+
+            }
+        }
+    }
+
+    public void ClickButton()
+    {
+        //instantiate this peep
+        Peep go = GameObject.Instantiate(peepRef);
+
+        if(go)
+        {
+            if(label)
+            {
+                label.text = string.Empty;
+            }
+
+            Debug.Log("preparing " + go.peepName);
+            PeepPlacer.instance.PrepareToPlace(go);
+            PeepPlacer.instance.currentPeepButton = this;
+            AudioControl.instance.FireSFX("click");
+
+        }
+    }
+
+}
