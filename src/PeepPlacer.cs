@@ -190,6 +190,7 @@ public class PeepPlacer : MonoBehaviour
         if(startPointRef)
         {
             startPointRef.isSpawning = true;
+            startPointRef.GameStart();
 
         }
 
