@@ -109,7 +109,7 @@ public class Peep : MonoBehaviour
     public virtual void OnBurntOut()
     {
 
-        if (fizzleSFX)
+        if (audioSource && fizzleSFX)
         {
             audioSource.clip = fizzleSFX;
             audioSource.Play();

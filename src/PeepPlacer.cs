@@ -94,7 +94,7 @@ public class PeepPlacer : MonoBehaviour
     {
         if(currentPeepToPlace)
         {
-            GameObject.Destroy(currentPeepToPlace);
+            GameObject.Destroy(currentPeepToPlace.gameObject);
             currentPeepToPlace = null;
         }
     }
