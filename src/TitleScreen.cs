@@ -93,9 +93,11 @@ public class TitleScreen : MonoBehaviour
     {
         AudioControl.instance.FireSFX("click");
 
-        // The field must hold an integer. Otherwise int.Parse throws before the screen hides or a
-        // level loads.
-        int val = int.Parse(inputText);
+        // The field must hold a level's number. Otherwise the screen stays and no level loads.
+        if(!int.TryParse(inputText, out int val) || val < 1 || val > NodeManager.instance.levels.Length)
+        {
+            return;
+        }
         Debug.Log("loading: " + val);
         Show(false);
         NodeManager.instance.LoadLevel(val);

@@ -60,7 +60,7 @@ public class GameTests
     [Fact]
     public void LevelNumberAndGoLoadThatLevel()
     {
-        Assert.Contains("FormatException", Play("type one", "press GO"));
+        Assert.DoesNotContain("Exception", Play("type one", "press GO", "type 3", "press GO"));
         Assert.True(TitleScreen.instance.screenRoot.activeSelf);
 
         Play("type 1", "press GO", "wait 2");
