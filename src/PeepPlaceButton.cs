@@ -34,17 +34,17 @@ public class PeepPlaceButton : MonoBehaviour
     public void ClickButton()
     {
         //instantiate this peep
-        Peep go = GameObject.Instantiate(peepRef);
+        Peep peep = GameObject.Instantiate(peepRef);
 
-        if(go)
+        if(peep)
         {
             if(label)
             {
                 label.text = string.Empty;
             }
 
-            Debug.Log("preparing " + go.peepName);
-            PeepPlacer.instance.PrepareToPlace(go);
+            Debug.Log("preparing " + peep.peepName);
+            PeepPlacer.instance.PrepareToPlace(peep);
             PeepPlacer.instance.currentPeepButton = this;
             AudioControl.instance.FireSFX("click");
 
